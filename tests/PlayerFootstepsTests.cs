@@ -28,12 +28,11 @@ public class PlayerFootstepsTests
         return new AudioClip { name = name };
     }
 
-    private static Transform Ground(float x, string tag)
+    private static void Ground(float x, string tag)
     {
         GameObject ground = new GameObject { tag = tag };
         ground.transform.position = new Vector3(x, 0, 0);
         ground.AddComponent<BoxCollider>().size = new Vector3(1, 0.2f, 1);
-        return ground.transform;
     }
 
     // A player 1 above ground with the given tag, or above nothing when groundTag is null.
@@ -94,8 +93,10 @@ public class PlayerFootstepsTests
     {
         PlayerFootsteps footsteps = Player(null);
         float x = footsteps.transform.position.x;
-        footsteps.FirstLeg = Ground(x - 1, "Grass");
-        footsteps.SecondLeg = Ground(x + 1, "Wood");
+        Ground(x - 1, "Grass");
+        Ground(x + 1, "Wood");
+        footsteps.FirstLeg = new GameObject().transform;
+        footsteps.SecondLeg = new GameObject().transform;
         footsteps.UseTagDependantSounds = footsteps.UseDualLegMode = true;
         footsteps.FirstLeg.position = new Vector3(x - 1, 1, 0);
         footsteps.SecondLeg.position = new Vector3(x + 1, 1, 0);
