@@ -291,12 +291,12 @@ public class PlayerFootsteps : MonoBehaviour
                     Loop3 = 0;
                 }
             }
-
-            // A random terrain clip is played on top of any clip already playing, with no Stop
-            // first. The integer Random.Range excludes its upper bound, so the index stays within
-            // the array.
-            if ((UseTerrainFootsteps == o) && Physics.Raycast(transform.position, RayDown, out FootstepHit, LegLength) && FootstepHit.collider.tag == "Terrain") FootstepAudioSource.PlayOneShot(TerrainFootsteps[UnityEngine.Random.Range(0, TerrainFootsteps.Length)]);
         }
+
+        // A random terrain clip is played on top of any clip already playing, with no Stop
+        // first. The integer Random.Range excludes its upper bound, so the index stays within
+        // the array.
+        if ((UseTerrainFootsteps == o) && Physics.Raycast(transform.position, RayDown, out FootstepHit, LegLength) && FootstepHit.collider.tag == "Terrain") FootstepAudioSource.PlayOneShot(TerrainFootsteps[UnityEngine.Random.Range(0, TerrainFootsteps.Length)]);
 
         // This path is also used when StartupCheck has turned tag sounds off.
         if (!UseTagDependantSounds)

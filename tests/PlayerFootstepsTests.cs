@@ -114,6 +114,9 @@ public class PlayerFootstepsTests
         footsteps.Start();
         Input.Axes["Vertical"] = 1;
         Assert.Contains(Assert.Single(Played(footsteps, 6)), new[] { "Terrain1", "Terrain2" });
+        // With tag sounds off, terrain clips still play.
+        footsteps.UseTagDependantSounds = false;
+        Assert.Contains(Played(footsteps, 5), clip => clip.StartsWith("Terrain"));
     }
 
     [Fact]
