@@ -85,10 +85,9 @@ public class PlayerFootsteps : MonoBehaviour
 
     public virtual void StartupCheck()
     {
-        bool i = true;
         // Dual leg mode only works through the tag-based branch, so it is turned off when tag
         // sounds are off.
-        if (UseDualLegMode == i && !UseTagDependantSounds)
+        if (UseDualLegMode && !UseTagDependantSounds)
         {
             Debug.LogWarning("Dual Leg Mode is on but Tag Dependant Sounds is off. Dual Leg Mode won´t do anything. DISABLING.");
             UseDualLegMode = false;
@@ -96,7 +95,7 @@ public class PlayerFootsteps : MonoBehaviour
 
         if (!(StepLength > 0)) Debug.LogWarning("Variable StepLength is smaller or equal to zero - Easy Footsteps will not work correctly");
 
-        if (UseDualLegMode == i)
+        if (UseDualLegMode)
         {
             if (FirstLeg == null)
             {
@@ -133,7 +132,7 @@ public class PlayerFootsteps : MonoBehaviour
             UseDualLegMode = false;
         }
 
-        if (UseTagDependantSounds == i)
+        if (UseTagDependantSounds)
         {
             // CheckLoop is the index matching the current tag. It is reset afterwards so another
             // call starts again at element 0.
@@ -150,7 +149,7 @@ public class PlayerFootsteps : MonoBehaviour
 
                 // A "Terrain" entry in the tags would clash with the separate terrain sound path
                 // below.
-                if (BatchLoop1 == "Terrain" && UseTerrainFootsteps == i)
+                if (BatchLoop1 == "Terrain" && UseTerrainFootsteps)
                 {
                     Debug.LogError("Dont add Terrain to tags if  Terrain Footsteps are enabled.");
                     Debug.LogError("Disabling Terrain Footsteps - check log why!");
@@ -165,7 +164,7 @@ public class PlayerFootsteps : MonoBehaviour
 
         // An empty TerrainFootsteps array would make the random index above fail, so terrain
         // sounds are turned off instead.
-        if (UseTerrainFootsteps == i && TerrainFootsteps.Length == 0)
+        if (UseTerrainFootsteps && TerrainFootsteps.Length == 0)
         {
             Debug.LogError("Terrain Footsteps are on but no sounds are assigned.");
             Debug.LogError("Disabling Terrain Footsteps - check log why!");
@@ -175,8 +174,7 @@ public class PlayerFootsteps : MonoBehaviour
 
     public virtual void Footstep()
     {
-        bool o = true;
-        if (UseTagDependantSounds == o)
+        if (UseTagDependantSounds)
         {
             if (!UseDualLegMode)
             {
@@ -227,7 +225,7 @@ public class PlayerFootsteps : MonoBehaviour
                 Loop1 = 0;
             }
 
-            if (UseDualLegMode == o)
+            if (UseDualLegMode)
             {
                 // In dual leg mode, only the leg that is stepping casts its ray, from its own
                 // transform.
@@ -296,7 +294,7 @@ public class PlayerFootsteps : MonoBehaviour
         // A random terrain clip is played on top of any clip already playing, with no Stop
         // first. The integer Random.Range excludes its upper bound, so the index stays within
         // the array.
-        if ((UseTerrainFootsteps == o) && Physics.Raycast(transform.position, RayDown, out FootstepHit, LegLength) && FootstepHit.collider.tag == "Terrain") FootstepAudioSource.PlayOneShot(TerrainFootsteps[UnityEngine.Random.Range(0, TerrainFootsteps.Length)]);
+        if (UseTerrainFootsteps && Physics.Raycast(transform.position, RayDown, out FootstepHit, LegLength) && FootstepHit.collider.tag == "Terrain") FootstepAudioSource.PlayOneShot(TerrainFootsteps[UnityEngine.Random.Range(0, TerrainFootsteps.Length)]);
 
         // This path is also used when StartupCheck has turned tag sounds off.
         if (!UseTagDependantSounds)
