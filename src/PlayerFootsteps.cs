@@ -136,11 +136,11 @@ public class PlayerFootsteps : MonoBehaviour
         {
             // CheckLoop is the index matching the current tag. It is reset afterwards so another
             // call starts again at element 0.
-            foreach (string BatchLoop1 in FootstepTags)
+            foreach (string FootstepTag in FootstepTags)
             {
-                if (Leg1Footsteps[CheckLoop] == null) Debug.LogError(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Missing footstep sound for ", BatchLoop1), " in Leg 1 footsteps, Element "), CheckLoop));
-                if (Leg2Footsteps[CheckLoop] == null) Debug.LogError(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Missing footstep sound for ", BatchLoop1), " in Leg 2 footsteps, Element "), CheckLoop));
-                if (BatchLoop1 == string.Empty)
+                if (Leg1Footsteps[CheckLoop] == null) Debug.LogError(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Missing footstep sound for ", FootstepTag), " in Leg 1 footsteps, Element "), CheckLoop));
+                if (Leg2Footsteps[CheckLoop] == null) Debug.LogError(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Missing footstep sound for ", FootstepTag), " in Leg 2 footsteps, Element "), CheckLoop));
+                if (FootstepTag == string.Empty)
                 {
                     Debug.LogError(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Easy Footsteps - Tag name empty, Element ", CheckLoop), ". This is crtical!"));
                     Debug.LogError("Disabling Tag Dependant Sounds - falling back to default only, check log why!");
@@ -149,7 +149,7 @@ public class PlayerFootsteps : MonoBehaviour
 
                 // A "Terrain" entry in the tags would clash with the separate terrain sound path
                 // below.
-                if (BatchLoop1 == "Terrain" && UseTerrainFootsteps)
+                if (FootstepTag == "Terrain" && UseTerrainFootsteps)
                 {
                     Debug.LogError("Dont add Terrain to tags if  Terrain Footsteps are enabled.");
                     Debug.LogError("Disabling Terrain Footsteps - check log why!");
@@ -178,13 +178,13 @@ public class PlayerFootsteps : MonoBehaviour
         {
             if (!UseDualLegMode)
             {
-                foreach (string BatchLoop1 in FootstepTags)
+                foreach (string FootstepTag in FootstepTags)
                     if (Physics.Raycast(transform.position, RayDown, out FootstepHit, LegLength))
                     {
                         Debug.DrawRay(transform.position, RayDown, Color.green, 2);
                         if (!RuntimeServices.EqualityOperator(FootstepHit, null))
                         {
-                            if (FootstepHit.collider.tag == BatchLoop1)
+                            if (FootstepHit.collider.tag == FootstepTag)
                             {
                                 if (Leg == 0)
                                 {
@@ -231,12 +231,12 @@ public class PlayerFootsteps : MonoBehaviour
                 // transform.
                 if (Leg == 0)
                 {
-                    foreach (string BatchLoop1 in FootstepTags)
+                    foreach (string FootstepTag in FootstepTags)
                         if (Physics.Raycast(FirstLeg.position, RayDown, out FootstepHit, LegLength))
                         {
                             Debug.DrawRay(FirstLeg.position, RayDown, Color.green, 2);
                             if (!RuntimeServices.EqualityOperator(FootstepHit, null))
-                                if (FootstepHit.collider.tag == BatchLoop1)
+                                if (FootstepHit.collider.tag == FootstepTag)
                                 {
                                     if (Leg == 0)
                                     {
@@ -261,12 +261,12 @@ public class PlayerFootsteps : MonoBehaviour
 
                 if (Leg == 1)
                 {
-                    foreach (string BatchLoop1 in FootstepTags)
+                    foreach (string FootstepTag in FootstepTags)
                         if (Physics.Raycast(SecondLeg.position, RayDown, out FootstepHit, LegLength))
                         {
                             Debug.DrawRay(SecondLeg.position, RayDown, Color.green, 2);
                             if (!RuntimeServices.EqualityOperator(FootstepHit, null))
-                                if (FootstepHit.collider.tag == BatchLoop1)
+                                if (FootstepHit.collider.tag == FootstepTag)
                                 {
                                     if (Leg == 1)
                                     {
