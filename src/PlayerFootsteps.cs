@@ -19,13 +19,13 @@ public class PlayerFootsteps : MonoBehaviour
 
     private int Leg;
 
-    private int Loop1;
+    private int TagIndex;
 
-    private int Loop2;
+    private int FirstLegTagIndex;
 
-    private int Loop3;
+    private int SecondLegTagIndex;
 
-    private int CheckLoop;
+    private int CheckTagIndex;
 
     public float Speed = 2f;
 
@@ -134,15 +134,15 @@ public class PlayerFootsteps : MonoBehaviour
 
         if (UseTagDependantSounds)
         {
-            // CheckLoop is the index matching the current tag. It is reset afterwards so another
-            // call starts again at element 0.
+            // CheckTagIndex is the index matching the current tag. It is reset afterwards so
+            // another call starts again at element 0.
             foreach (string FootstepTag in FootstepTags)
             {
-                if (Leg1Footsteps[CheckLoop] == null) Debug.LogError(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Missing footstep sound for ", FootstepTag), " in Leg 1 footsteps, Element "), CheckLoop));
-                if (Leg2Footsteps[CheckLoop] == null) Debug.LogError(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Missing footstep sound for ", FootstepTag), " in Leg 2 footsteps, Element "), CheckLoop));
+                if (Leg1Footsteps[CheckTagIndex] == null) Debug.LogError(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Missing footstep sound for ", FootstepTag), " in Leg 1 footsteps, Element "), CheckTagIndex));
+                if (Leg2Footsteps[CheckTagIndex] == null) Debug.LogError(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Missing footstep sound for ", FootstepTag), " in Leg 2 footsteps, Element "), CheckTagIndex));
                 if (FootstepTag == string.Empty)
                 {
-                    Debug.LogError(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Easy Footsteps - Tag name empty, Element ", CheckLoop), ". This is crtical!"));
+                    Debug.LogError(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Easy Footsteps - Tag name empty, Element ", CheckTagIndex), ". This is crtical!"));
                     Debug.LogError("Disabling Tag Dependant Sounds - falling back to default only, check log why!");
                     UseTagDependantSounds = false;
                 }
@@ -156,10 +156,10 @@ public class PlayerFootsteps : MonoBehaviour
                     UseTerrainFootsteps = false;
                 }
 
-                CheckLoop++;
+                CheckTagIndex++;
             }
 
-            CheckLoop = 0;
+            CheckTagIndex = 0;
         }
 
         // An empty TerrainFootsteps array would make the random index above fail, so terrain
@@ -189,14 +189,14 @@ public class PlayerFootsteps : MonoBehaviour
                                 if (Leg == 0)
                                 {
                                     FootstepAudioSource.Stop();
-                                    FootstepAudioSource.PlayOneShot(Leg1Footsteps[Loop1]);
+                                    FootstepAudioSource.PlayOneShot(Leg1Footsteps[TagIndex]);
                                     Debug.Log("Playing sound!");
                                 }
 
                                 if (Leg == 1)
                                 {
                                     FootstepAudioSource.Stop();
-                                    FootstepAudioSource.PlayOneShot(Leg2Footsteps[Loop1]);
+                                    FootstepAudioSource.PlayOneShot(Leg2Footsteps[TagIndex]);
                                     Debug.Log("Playing sound!");
                                 }
                             }
@@ -215,14 +215,14 @@ public class PlayerFootsteps : MonoBehaviour
                                 }
                             }
 
-                            // Loop1 advances once per tag, and only on a hit, so it stays equal to
-                            // the index of the current tag in FootstepTags. The clip arrays must
-                            // line up with FootstepTags by position.
-                            Loop1++;
+                            // TagIndex advances once per tag, and only on a hit, so it stays equal
+                            // to the index of the current tag in FootstepTags. The clip arrays
+                            // must line up with FootstepTags by position.
+                            TagIndex++;
                         }
                     }
 
-                Loop1 = 0;
+                TagIndex = 0;
             }
 
             if (UseDualLegMode)
@@ -241,7 +241,7 @@ public class PlayerFootsteps : MonoBehaviour
                                     if (Leg == 0)
                                     {
                                         FootstepAudioSource.Stop();
-                                        FootstepAudioSource.PlayOneShot(Leg1Footsteps[Loop2]);
+                                        FootstepAudioSource.PlayOneShot(Leg1Footsteps[FirstLegTagIndex]);
                                     }
                                 }
                                 else
@@ -253,10 +253,10 @@ public class PlayerFootsteps : MonoBehaviour
                                     }
                                 }
 
-                            Loop2++;
+                            FirstLegTagIndex++;
                         }
 
-                    Loop2 = 0;
+                    FirstLegTagIndex = 0;
                 }
 
                 if (Leg == 1)
@@ -271,7 +271,7 @@ public class PlayerFootsteps : MonoBehaviour
                                     if (Leg == 1)
                                     {
                                         FootstepAudioSource.Stop();
-                                        FootstepAudioSource.PlayOneShot(Leg2Footsteps[Loop3]);
+                                        FootstepAudioSource.PlayOneShot(Leg2Footsteps[SecondLegTagIndex]);
                                     }
                                 }
                                 else
@@ -283,10 +283,10 @@ public class PlayerFootsteps : MonoBehaviour
                                     }
                                 }
 
-                            Loop3++;
+                            SecondLegTagIndex++;
                         }
 
-                    Loop3 = 0;
+                    SecondLegTagIndex = 0;
                 }
             }
         }
